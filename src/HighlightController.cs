@@ -182,7 +182,7 @@ namespace BuyerHighlight
             {
                 case RiskDisplay.Always:
                     return true;
-                case RiskDisplay.WhenInspectionIsDue:
+                case RiskDisplay.WhenInspectionPending:
                     return InspectionRisk.IsPending(store);
                 default:
                     return false;

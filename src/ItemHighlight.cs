@@ -81,6 +81,8 @@ namespace BuyerHighlight
             GameObject auraObject = new GameObject("BuyerHighlight");
             // Same layer as the item's content, so it renders along with it.
             auraObject.layer = item.middle.gameObject.layer;
+            // Starts hidden, as isVisible does, so Sync shows it only for a shown item.
+            auraObject.SetActive(false);
             mesh = auraObject.AddComponent<HighlightMesh>();
             // Not a raycast target, so clicks and hovers still reach the item underneath.
             mesh.raycastTarget = false;
