@@ -7,7 +7,7 @@ namespace BuyerHighlight
     // lengthened or shortened at each end depending on whether the turn there is convex.
     internal static class ContourGeometry
     {
-        // 'innerDepth' is how far the band reaches inside the outline, 'outerDepth' is how far it reaches outside it.
+        // The band runs from 'innerDepth' to 'outerDepth' inside the outline, so bands nest inward one after another.
         public static void AddBandRects(ShapeOutline outline, int cellSize, int innerDepth, int outerDepth, List<Rect> result)
         {
             foreach (Contour contour in outline.Contours)
@@ -31,8 +31,8 @@ namespace BuyerHighlight
             }
         }
 
-        // [from, to] is measured along the segment's direction from its start cell, in pixels. 'innerDepth' is how far
-        // inside the outline the rectangle reaches, 'outerDepth' how far outside it does.
+        // [from, to] is measured along the segment's direction from its start cell, in pixels. Across it, the rectangle
+        // spans from 'innerDepth' to 'outerDepth' inside the outline.
         public static Rect SegmentRect(ContourSegment segment, int cellSize, float from, float to, int innerDepth, int outerDepth)
         {
             Vector2 direction = segment.Direction;
