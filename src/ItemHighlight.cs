@@ -76,7 +76,7 @@ namespace BuyerHighlight
             // Masking to 16 bits and dividing by 65535 maps the hash into 0..1, e.g. 0x8000 gives
             // about 0.5. This staggers glitch and chaser timing per item so items don't move in
             // step.
-            this.animationPhase = ((item.GetHashCode() & 0xFFFF) / 65535f);
+            this.animationPhase = (item.GetHashCode() & 0xFFFF) / 65535f;
 
             GameObject auraObject = new GameObject("BuyerHighlight");
             // Same layer as the item's content, so it renders along with it.
@@ -137,11 +137,11 @@ namespace BuyerHighlight
                 mesh.gameObject.SetActive(isVisible);
             }
 
-            Transform parent = ((RectTransform)frame).parent;
+            Transform parent = frame.parent;
             // Kept as the last child so it draws above the item's content. It is checked first so
             // the hierarchy is touched only when something was added after it.
-            if (parent != null && ((RectTransform)frame).GetSiblingIndex() != parent.childCount - 1)
-                ((RectTransform)frame).SetAsLastSibling();
+            if (parent != null && frame.GetSiblingIndex() != parent.childCount - 1)
+                frame.SetAsLastSibling();
         }
 
         public void Animate(HighlightStyle style, float time)
@@ -289,7 +289,7 @@ namespace BuyerHighlight
             // are drawn.
             int steps = CornerLeg + (heldCount - 1) * CornerStripe;
             // Dark edge color, shared by every row.
-            Color32 edge = (Color32)WithAlpha(CornerEdgeColor, opacity);
+            Color32 edge = WithAlpha(CornerEdgeColor, opacity);
             for (int step = 0; step <= steps; step++)
             {
                 float rowTop = rimTop + step * gamePixel;
@@ -303,7 +303,7 @@ namespace BuyerHighlight
                     // three categories gives 7, 3 and 3 pixels; at row 8 the reaches are 0, 2 and
                     // 5, so the second gets 2 and the third 3.
                     AddCornerArea(corner - pushed * gamePixel, rowTop, (pushed - shifted) * gamePixel,
-                        (Color32)WithAlpha(heldColors[hold], opacity));
+                        WithAlpha(heldColors[hold], opacity));
                     shifted = pushed;
                 }
                 // Edge pixel just left of the widest slice. On the last row every slice is 0 wide,
@@ -323,7 +323,7 @@ namespace BuyerHighlight
         {
             mesh.Clear();
             // The glow follows the Wanted alpha at 12%, e.g. alpha 1 gives 0.12.
-            Color32 glow = (Color32)WithAlpha(glowColor, GlowStrength * wantedAlpha);
+            Color32 glow = WithAlpha(glowColor, GlowStrength * wantedAlpha);
             for (int i = 0; i < glowAreas.Count; i++) mesh.Add(glowAreas[i], glow);
 
             // Bands are sliced out of bandAreas by the ends recorded in Layout.
@@ -331,13 +331,13 @@ namespace BuyerHighlight
             for (int band = 0; band < bandCount; band++)
             {
                 // Risk bands use opacity times 0.6, e.g. 0.8 gives 0.48.
-                Color32 color = (Color32)(hasWantedBand && band == 0
+                Color32 color = hasWantedBand && band == 0
                     ? WithAlpha(wantedColor, wantedAlpha)
-                    : WithAlpha(bandColors[band], opacity * RiskBandOpacity));
+                    : WithAlpha(bandColors[band], opacity * RiskBandOpacity);
                 for (int i = begin; i < bandEnds[band]; i++) mesh.Add(bandAreas[i], color);
                 begin = bandEnds[band];
             }
-            Color32 chaser = (Color32)chaserColor;
+            Color32 chaser = chaserColor;
             for (int i = 0; i < chaserPieceCount; i++) mesh.Add(chaserAreas[i], chaser);
             // On top of the silhouette so the thin risk line never shows through the mark.
             for (int i = 0; i < cornerAreas.Count; i++) mesh.Add(cornerAreas[i], cornerColors[i]);
