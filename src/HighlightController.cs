@@ -207,9 +207,9 @@ namespace BuyerHighlight
 
         private void MarkRiskItems()
         {
-            foreach (GameItem data in EmporiumEntry.Instance.GetAllOwnedItems(false, true))
+            foreach (GameItem item in EmporiumEntry.Instance.GetAllOwnedItems(false, true))
             {
-                if (data is GameItemElement element && IsDisplayable(element))
+                if (item is GameItemElement element && IsDisplayable(element))
                 {
                     ItemMarks marks = InspectionRisk.Classify(element);
                     if (marks != ItemMarks.None)

@@ -293,22 +293,22 @@ namespace BuyerHighlight
             for (int step = 0; step <= steps; step++)
             {
                 float rowTop = rimTop + step * gamePixel;
-                int shifted = 0;
+                int covered = 0;
                 for (int hold = 0; hold < heldCount; hold++)
                 {
                     // Each later category reaches further from the corner and runs longer.
-                    int pushed = Mathf.Max(0, CornerLeg + hold * CornerStripe - step);
-                    if (pushed <= shifted) continue; // hidden behind an earlier slice's width
+                    int reach = Mathf.Max(0, CornerLeg + hold * CornerStripe - step);
+                    if (reach <= covered) continue; // hidden behind an earlier slice's width
                     // Each slice covers only what reaches past the previous one. E.g. row 0 with
                     // three categories gives 7, 3 and 3 pixels; at row 8 the reaches are 0, 2 and
                     // 5, so the second gets 2 and the third 3.
-                    AddCornerArea(corner - pushed * gamePixel, rowTop, (pushed - shifted) * gamePixel,
+                    AddCornerArea(corner - reach * gamePixel, rowTop, (reach - covered) * gamePixel,
                         WithAlpha(heldColors[hold], opacity));
-                    shifted = pushed;
+                    covered = reach;
                 }
                 // Edge pixel just left of the widest slice. On the last row every slice is 0 wide,
                 // leaving only the pixel at the corner, which closes the diagonal.
-                AddCornerArea(corner - (shifted + 1) * gamePixel, rowTop, gamePixel, edge);
+                AddCornerArea(corner - (covered + 1) * gamePixel, rowTop, gamePixel, edge);
             }
         }
 
@@ -363,12 +363,12 @@ namespace BuyerHighlight
             // cell.
             float pieceLength = Mathf.Clamp(
                 contour.TotalLength * cellSize * ChaserShareOfContour, 3f * thickness, cellSize);
-            float perimeter = step * gamePixel;
+            float position = step * gamePixel;
             int segment = 0;
             float segmentStart = 0f;
             // Finds the segment holding the position; the last segment takes any remainder.
             while (segment < contour.Segments.Count - 1
-                && segmentStart + contour.Segments[segment].Length * cellSize <= perimeter)
+                && segmentStart + contour.Segments[segment].Length * cellSize <= position)
             {
                 segmentStart += contour.Segments[segment].Length * cellSize;
                 segment++;
@@ -378,16 +378,16 @@ namespace BuyerHighlight
             // most three pieces.
             while (chaserPieceCount < MaxChaserPieces && pieceLength > 0f)
             {
-                ContourSegment sides = contour.Segments[segment];
-                float cellLength = sides.Length * cellSize;
-                float begin = perimeter - segmentStart;
-                float end = Mathf.Min(cellLength, begin + pieceLength);
+                ContourSegment current = contour.Segments[segment];
+                float segmentLength = current.Length * cellSize;
+                float begin = position - segmentStart;
+                float end = Mathf.Min(segmentLength, begin + pieceLength);
                 // Spans the outer thickness, the same inset as the Wanted band.
-                chaserAreas[chaserPieceCount] = ContourGeometry.SegmentRect(sides, cellSize, begin, end, 0, thickness);
+                chaserAreas[chaserPieceCount] = ContourGeometry.SegmentRect(current, cellSize, begin, end, 0, thickness);
                 chaserPieceCount++;
                 pieceLength -= end - begin;
                 segmentStart = 0f;
-                perimeter = 0f;
+                position = 0f;
                 // Wraps to the first segment, as the contour is closed.
                 segment = (segment + 1) % contour.Segments.Count;
             }
