@@ -41,7 +41,6 @@ namespace BuyerHighlight
         private bool showsChaser;
         private Color chaserColor;
         private Color glowColor;
-        private int chaserStepCount;
         private int chaserPieceCount;
         private bool isVisible;
         private int shownChaserStep = NothingShown;
